@@ -1,0 +1,7 @@
+public enum MatchMode {
+	DistanceMode,
+	SurvivalMode,
+	TimeMode,
+	CooperationMode,
+	EnduranceMode
+}
