@@ -28,7 +28,7 @@ namespace GooglePlayGames {
 			user = displayName;
 			if (!SignedIn.Contains(user)) SignedIn.Add(user);
 			Debug.Log("Play Games: " + user + " signed in");
-			TurnBased.Deliver(user, invitationDelegate);
+			TurnBased.Deliver(invitationDelegate);
 		}
 
 		public string GetUserDisplayName() {
@@ -128,17 +128,17 @@ namespace GooglePlayGames.BasicApi.Multiplayer {
 			this.matchDelegate = matchDelegate;
 		}
 
-		internal void Deliver(string user, InvitationDelegate invitationDelegate) {
+		internal void Deliver(InvitationDelegate invitationDelegate) {
 			for (int i = 0; i < Matches.Count; i++) {
 				TurnBasedMatch m = Matches[i];
-				Participant self = m.Participants.Find(p => p.DisplayName == user);
+				Participant self = m.Participants.Find(p => p.DisplayName == User);
 				if (self == null) continue;
-				bool joined = m.joined.Contains(user);
+				bool joined = m.joined.Contains(User);
 				if (m.Status == TurnBasedMatch.MatchStatus.Active && m.PendingParticipantId == self.ParticipantId) {
 					if (!joined) invitationDelegate?.Invoke(new Invitation(Invitation.InvType.TurnBased, m.MatchId), false);
-					else matchDelegate?.Invoke(m.SeenBy(user), false);
-				} else if (m.Status == TurnBasedMatch.MatchStatus.Complete && joined && !m.acknowledged.Contains(user)) {
-					matchDelegate?.Invoke(m.SeenBy(user), false);
+					else matchDelegate?.Invoke(m.SeenBy(User), false);
+				} else if (m.Status == TurnBasedMatch.MatchStatus.Complete && joined && !m.acknowledged.Contains(User)) {
+					matchDelegate?.Invoke(m.SeenBy(User), false);
 				}
 			}
 		}
