@@ -262,13 +262,13 @@ public static class MultipleGameHelper {
 				}
 			}
 			
-			PlayGamesPlatform.Instance.TurnBased.Finish(match.MatchId, Encoding.UTF8.GetBytes(JsonWriter.Serialize(tmd)), outcome, (bool success) => { } );
+			PlayGamesPlatform.Instance.TurnBased.Finish(match.MatchId, Encoding.UTF8.GetBytes(JsonWriter.Serialize(tmd)), outcome, (bool success) => {
+				Debug.Log ((success ? "Last Player finished!" : "ERROR finishing match."));
 
-			Debug.Log("Last Player finished!");
-
-			// The last player sees the results straight away, while the others see them after
-			// acknowledging the finished match.
-			ShowScoreList(tmd);
+				// The last player sees the results once the server confirms the finish, while the
+				// others see them after acknowledging the finished match.
+				if(success) ShowScoreList(tmd);
+			});
 			
 		} else {
 
