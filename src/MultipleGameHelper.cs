@@ -365,9 +365,9 @@ public static class MultipleGameHelper {
 		
 		// A game starts only when the match is active and it is this player's turn. Any other
 		// state is only logged.
-		bool items = m.Status == TurnBasedMatch.MatchStatus.Active && m.TurnStatus == TurnBasedMatch.MatchTurnStatus.MyTurn;
+		bool isMyTurn = m.Status == TurnBasedMatch.MatchStatus.Active && m.TurnStatus == TurnBasedMatch.MatchTurnStatus.MyTurn;
 		
-		if(items) {
+		if(isMyTurn) {
 			
 			Debug.Log ("On Match Started 3");
 			
