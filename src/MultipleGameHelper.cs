@@ -361,8 +361,6 @@ public static class MultipleGameHelper {
 		}
 		Debug.Log ("On Match Started 2");
 		
-		byte[] data = m.Data;
-		
 		// A game starts only when the match is active and it is this player's turn. Any other
 		// state is only logged.
 		bool isMyTurn = m.Status == TurnBasedMatch.MatchStatus.Active && m.TurnStatus == TurnBasedMatch.MatchTurnStatus.MyTurn;
