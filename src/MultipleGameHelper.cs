@@ -40,8 +40,8 @@ public static class MultipleGameHelper {
 		// The invitation screen allows 1 to 3 opponents, which means 2 to 4 participants including
 		// the local player.
 		PlayGamesPlatform.Instance.TurnBased.CreateWithInvitationScreen(
-			1,			// minimum participants
-			3,			// maximum participants
+			1,			// minimum opponents
+			3,			// maximum opponents
 			0,				// variant
 			OnMatchStarted);
 	}
