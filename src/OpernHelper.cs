@@ -94,7 +94,7 @@ public static class OpernHelper {
 		if(opernSelected.Length <= index) {
 			index = 0 ;
 		}
-		int c = (int)opernSelected[index];
+		int c = opernSelected[index];
 
 		// Anything that is not A to Z is skipped by recursing. This only ends if the tune holds at
 		// least one letter.
