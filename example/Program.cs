@@ -3,7 +3,7 @@ using UnityEngine;
 using GooglePlayGames;
 
 // Plays the engine's part: builds what a scene would hold, wires the public fields as the
-// inspector would, sends Awake and Start, then calls each job once and prints what came back.
+// inspector would, sends Awake and Start, then calls each script once and prints what came back.
 public static class Program {
 
 	public static void Main() {
@@ -63,7 +63,7 @@ public static class Program {
 		MatchScoreList scoreList = list.AddComponent<MatchScoreList>();
 		scoreList.Title = new GameObject().AddComponent<TextMesh>();
 		scoreList.MatchItemPrefabs = new MatchItem[4];
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < scoreList.MatchItemPrefabs.Length; i++) {
 			MatchItem row = new GameObject().AddComponent<MatchItem>();
 			row.NameText = new GameObject().AddComponent<TextMesh>();
 			row.ScoreText = new GameObject().AddComponent<TextMesh>();

@@ -12,12 +12,12 @@ using Xunit;
 // The scripts keep static state (Inst, the helpers), so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests {
+public class GameTests {
 	private StringWriter log = new StringWriter();
 	private UIController ui;
 	private MatchScoreList scoreList;
 
-	public JobTests() {
+	public GameTests() {
 		Console.SetOut(log);
 		PlayGamesPlatform.Instance = new PlayGamesPlatform();
 		Program.BuildMatchScene();
